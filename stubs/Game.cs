@@ -75,10 +75,7 @@ public class RainWorld
     public void OnModsInit() => On.RainWorld.Chain(self => { })(this);
 }
 
-public class MainLoopProcess
-{
-    public ProcessManager manager;
-}
+public class MainLoopProcess { }
 
 public class ProcessManager
 {
@@ -100,7 +97,7 @@ namespace Menu
     public class MainMenu : MainLoopProcess
     {
         public MainMenu(ProcessManager manager, bool showRegionSpecificBkg) =>
-            On.Menu.MainMenu.Chain((self, m, show) => self.manager = m)(this, manager, showRegionSpecificBkg);
+            On.Menu.MainMenu.Chain((self, m, show) => { })(this, manager, showRegionSpecificBkg);
     }
 
     public class SlugcatSelectMenu : MainLoopProcess
@@ -109,7 +106,6 @@ namespace Menu
 
         public SlugcatSelectMenu(ProcessManager manager)
         {
-            this.manager = manager;
             foreach (var name in ExtEnum<SlugcatStats.Name>.values.entries)
                 if (!name.StartsWith("JollyPlayer")) slugcatPages.Add(new SlugcatPageContinue(new SlugcatStats.Name(name)));
         }
