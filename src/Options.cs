@@ -78,9 +78,6 @@ namespace CustomFoodPoint
             slugcatList_UI =  new OpComboBox(slugcatList, new Vector2(20,450),  150f,ExtEnum<SlugcatStats.Name>.values.entries.Where((i =>  !i.Contains("JollyPlayer"))).ToArray());
             slugcatList_UI.OnValueChanged += SlugcatList_UI_OnValueChanged;
             mainTab.AddItems(slugcatList_UI);
-            // Set after the handler is attached so the show and hide pass runs for the default
-            // selection.
-            slugcatList_UI.value = "White";
             
             for (int i = 0; i < foodMax.Length; i++)
             {
@@ -94,7 +91,7 @@ namespace CustomFoodPoint
                     foodToSleep_UI[i] = new OpSlider(foodToSleep[i], new Vector2(220, 450 - pos * 30), 300)
                     {
                         max = foodMax[i].Value,
-                        min = 1,
+                        min = 0,
                     };
                     mainTab.AddItems(
                         new OpLabel(new Vector2(10f,450 - (pos++) * 30), new Vector2(200, 24), Translate("Food to Sleep"), FLabelAlignment.Left), foodToSleep_UI[i]);
@@ -135,6 +132,9 @@ namespace CustomFoodPoint
 
                 foodMax_UI[i].OnValueChanged += Options_OnValueChanged;
             }
+            // Set after the handler is attached and the sliders are built so the show and hide
+            // pass runs for the default selection.
+            slugcatList_UI.value = "White";
 
             
         }

@@ -51,6 +51,7 @@ public class JobTests
     [Fact]
     public void OptionsScreenShowsOnlyTheChosenSlugcatsSliders()
     {
+        Options.slugcatList.Value = "Red";
         Options.Initialize();
         var combo = Options.Tabs[0].items.OfType<OpComboBox>().Single();
         Assert.Equal(new[] { "White", "Yellow", "Red" }, combo.items);
