@@ -55,7 +55,6 @@ namespace CustomFoodPoint
         }
         public override void Initialize()
         {
-            var translator = RWCustom.Custom.rainWorld.inGameTranslator;
             PostInit();
             base.Initialize();
             

@@ -52,22 +52,12 @@ namespace RWCustom
         public int x, y;
         public IntVector2(int x, int y) { this.x = x; this.y = y; }
     }
-
-    public static class Custom
-    {
-        public static RainWorld rainWorld;
-    }
 }
-
-public class InGameTranslator { }
 
 public class RainWorld
 {
-    public InGameTranslator inGameTranslator = new InGameTranslator();
-
     public RainWorld()
     {
-        RWCustom.Custom.rainWorld = this;
         foreach (var name in new[] { "White", "Yellow", "Red", "JollyPlayer1" })
             new SlugcatStats.Name(name, register: true);
     }
