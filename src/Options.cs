@@ -36,13 +36,13 @@ namespace CustomFoodPoint
                     // The "ORIG_" prefix makes the SlugcatFoodMeter hook return the game's own
                     // values, so the defaults bound below are the unmodified ones rather than the
                     // overrides.
-                    var si = new SlugcatStats.Name("ORIG_" + ExtEnum<SlugcatStats.Name>.values.GetEntry(i), false);
-                    var orig = SlugcatStats.SlugcatFoodMeter(si);
+                    var origName = new SlugcatStats.Name("ORIG_" + ExtEnum<SlugcatStats.Name>.values.GetEntry(i), false);
+                    var origFood = SlugcatStats.SlugcatFoodMeter(origName);
                     // SlugcatFoodMeter returns x as the maximum food and y as food needed to
                     // sleep; note the swapped order between the two binds.
                     foodToSleep[i] = config.Bind("foodToSleepOverride_" + ExtEnum<SlugcatStats.Name>.values.GetEntry(i),
-                        orig.y);
-                    foodMax[i] = config.Bind("foodMaxOverride_" + ExtEnum<SlugcatStats.Name>.values.GetEntry(i), orig.x);
+                        origFood.y);
+                    foodMax[i] = config.Bind("foodMaxOverride_" + ExtEnum<SlugcatStats.Name>.values.GetEntry(i), origFood.x);
                     Debug.Log(ExtEnum<SlugcatStats.Name>.values.GetEntry(i));
                 }
 
@@ -74,7 +74,7 @@ namespace CustomFoodPoint
             
             // Jolly player names are left out of the list, since only playable characters get
             // their own settings.
-            slugcatList_UI =  new OpComboBox(slugcatList, new Vector2(20,450),  150f,ExtEnum<SlugcatStats.Name>.values.entries.Where((i =>  !i.Contains("JollyPlayer"))).ToArray());
+            slugcatList_UI =  new OpComboBox(slugcatList, new Vector2(20,450),  150f,ExtEnum<SlugcatStats.Name>.values.entries.Where(name => !name.Contains("JollyPlayer")).ToArray());
             slugcatList_UI.OnValueChanged += SlugcatList_UI_OnValueChanged;
             mainTab.AddItems(slugcatList_UI);
             
