@@ -129,7 +129,7 @@ namespace CustomFoodPoint
                     foodToSleep_UI[i].Hide();
                 }
 
-                foodMax_UI[i].OnValueChanged += Options_OnValueChanged;
+                foodMax_UI[i].OnValueChanged += FoodMax_UI_OnValueChanged;
             }
             // Set after the handler is attached and the sliders are built so the show and hide
             // pass runs for the default selection.
@@ -140,7 +140,7 @@ namespace CustomFoodPoint
 
         
 
-        private void Options_OnValueChanged(UIconfig config, string value, string oldValue)
+        private void FoodMax_UI_OnValueChanged(UIconfig config, string value, string oldValue)
         {
             // Finds which slugcat's max slider changed, so that slugcat's sleep slider cap follows
             // it, e.g. max set to 7 caps sleep at 7.
