@@ -56,11 +56,11 @@ namespace CustomFoodPoint
             var menu = self.manager.currentMainLoop as Menu.SlugcatSelectMenu;
             if (menu != null)
             {
-                foreach (var so in menu.slugcatPages)
+                foreach (var page in menu.slugcatPages)
                 {
-                    if (so.slugcatNumber.Index == index && so is Menu.SlugcatSelectMenu.SlugcatPageContinue slugcatPage)
+                    if (page.slugcatNumber.Index == index && page is Menu.SlugcatSelectMenu.SlugcatPageContinue)
                     {
-                        HUD.HUD hud = Traverse.Create(so).Field("hud").GetValue<HUD.HUD>();
+                        HUD.HUD hud = Traverse.Create(page).Field("hud").GetValue<HUD.HUD>();
                         // The sprites are removed from their containers by hand before the part is
                         // dropped, so the old circles do not stay on screen.
                         hud.foodMeter.lineSprite.RemoveFromContainer();
@@ -80,8 +80,8 @@ namespace CustomFoodPoint
                         // The foodMeter property is cleared through reflection because it has no
                         // public setter here; AddPart then sets the new meter.
                         Traverse.Create(hud).Property("foodMeter").SetValue(null);
-                        hud.AddPart(new HUD.FoodMeter(hud, SlugcatStats.SlugcatFoodMeter(so.slugcatNumber).x,
-                            SlugcatStats.SlugcatFoodMeter(so.slugcatNumber).y, null, 0));
+                        hud.AddPart(new HUD.FoodMeter(hud, SlugcatStats.SlugcatFoodMeter(page.slugcatNumber).x,
+                            SlugcatStats.SlugcatFoodMeter(page.slugcatNumber).y, null, 0));
                         break;
                     }
                 }
